@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using TalriNex.Domain.Enums;
+
+namespace TalriNex.Application.Interfaces
+{
+    public interface ILoginAlertService
+    {
+        Task RaiseAsync(LoginFailureEvent evt);
+    }
+}

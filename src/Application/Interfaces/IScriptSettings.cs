@@ -1,0 +1,7 @@
+namespace TalriNex.Application.Interfaces
+{
+    public interface IScriptSettings
+    {
+        string ScriptPath { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalriNex.Application.Interfaces
+{
+    public interface ISecureHelperService
+    {
+        string Encrypt(string plainText);
+        string Decrypt(string cipherText);
+    }
+}

@@ -1,0 +1,5 @@
+namespace TalriNex.Application.Services;
+
+public class OtpVerificationService
+{
+}

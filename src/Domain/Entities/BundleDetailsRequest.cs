@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class BundleDetailsRequest
+    {
+        public string BundleNo { get; set; }
+    }
+}

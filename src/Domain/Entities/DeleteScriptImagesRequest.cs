@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class DeleteScriptImagesRequest
+    {
+        public string Prefix { get; set; }
+    }
+}

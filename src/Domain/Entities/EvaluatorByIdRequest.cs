@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class EvaluatorByIdRequest
+    {
+        public string rid { get; set; }
+    }
+}

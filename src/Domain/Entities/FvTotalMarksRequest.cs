@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class FvTotalMarksRequest
+    {
+        public string fv_total_marks_id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class SubjectRequest
+    {
+        public int subid { get; set; }
+    }
+}

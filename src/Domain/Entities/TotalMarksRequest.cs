@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class TotalMarksRequest
+    {
+        public int total_marks_id { get; set; }
+    }
+}

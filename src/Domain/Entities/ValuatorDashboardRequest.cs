@@ -1,0 +1,7 @@
+namespace TalriNex.Domain.Entities
+{
+    public class ValuatorDashboardRequest
+    {
+        public required string ValuationType { get; set; } = string.Empty;
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalriNex.Domain.Entities
+{
+    public class ValuatorDaywiseReportRequest
+    {
+        public int ValuatorID { get; set; }
+        public string ValuationType { get; set; }
+    }
+}

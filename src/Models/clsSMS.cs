@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Web;
+using TalriNex.Infrastructure.AWS;
+
+namespace TalriNex.Models
+{
+    public static class clsSMS
+    {
+        private static SecretData? _secrets;
+
+        public static void Initialize(SecretData secrets)
+        {
+            ArgumentNullException.ThrowIfNull(secrets);
+            _secrets = secrets;
+        }
+
+        private static SecretData GetSecrets()
+            => _secrets ?? throw new InvalidOperationException(
+                   "clsSMS has not been initialized. Call clsSMS.Initialize(secrets) during application startup.");
+
+        private static string SMS_PASSWORD => GetSecrets().SMS_PASSWORD;
+        private static string SMS_TEMPLATE => GetSecrets().SMS_TEMPLATE;
+        private static string SMS_SENDER => GetSecrets().SMS_SENDER;
+        private static string SMS_URL => GetSecrets().SMS_URL;
+
+        public static string sendMessage(string phoneNo, string message)
+        {
+            string SMS_message = "";
+
+            string SMS_password, SMS_template, SMS_sender, SMSurl;
+
+            SMS_password = SMS_PASSWORD;
+            SMS_template = SMS_TEMPLATE;
+            SMS_sender = SMS_SENDER;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            SMSurl = SMS_URL;
+
+            StreamWriter myWriter = null;
+            message = HttpUtility.UrlPathEncode(message);
+
+            string urlData = "?" + "username=" + HttpUtility.UrlPathEncode("ralrinor.in") + "&password=" + HttpUtility.UrlPathEncode(SMS_password) +
+            "&source=" + HttpUtility.UrlPathEncode(SMS_sender) + "&dmobile=" + HttpUtility.UrlPathEncode(phoneNo) + "&dlttempid=" + HttpUtility.UrlPathEncode(SMS_template) + "&message=" + message;
+            HttpWebRequest objRequest = (HttpWebRequest)WebRequest.Create(SMSurl + urlData);
+            objRequest.Method = "POST";
+            objRequest.ContentLength = Encoding.UTF8.GetByteCount(urlData);
+            objRequest.ContentType = "application/x-www-form-urlencoded";
+
+            try
+            {
+                myWriter = new StreamWriter(objRequest.GetRequestStream());
+                myWriter.Write(urlData);
+            }
+            catch (Exception e)
+            {
+                return e.Message;
+            }
+            finally
+            {
+                if (myWriter != null)
+                    myWriter.Close();
+            }
+
+            HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
+            using (StreamReader sr = new StreamReader(objResponse.GetResponseStream()))
+            {
+                SMS_message = sr.ReadToEnd();
+            }
+
+            return SMS_message;
+        }
+
+        private static readonly System.Net.Http.HttpClient _httpClient = new();
+
+        public static string sendStudentLoginMessage(string phoneNo, string message)
+        {
+            return sendMessage(phoneNo, message);
+        }
+    }
+}
