@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TalriNex.Domain.Entities;
 
 namespace TalriNex.Application.DTOs
 {

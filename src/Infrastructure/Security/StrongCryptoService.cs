@@ -4,11 +4,12 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using TalriNex.Application.Interfaces;
 using TalriNex.Infrastructure.AWS;
 
 namespace TalriNex.Infrastructure.Security
 {
-    public class StrongCryptoService
+    public class StrongCryptoService : ICryptoService
     {
         private readonly byte[] _key;
         private const string HmacContext = "ctet-transit-hmac-v1";
@@ -81,6 +82,18 @@ namespace TalriNex.Infrastructure.Security
                 IV = ivHex,
                 Hmac = hmac
             };
+        }
+
+        public string Encrypt(string plainText, out string ivHex)
+        {
+            var response = Encrypt((object)plainText);
+            ivHex = response.IV;
+            return response.Payload;
+        }
+
+        public string Decrypt(string cipherText, string ivHex)
+        {
+            return Encoding.UTF8.GetString(DecryptInternal(cipherText, ivHex));
         }
 
         public T Decrypt<T>(EncryptedResponse response)
