@@ -34,6 +34,7 @@ builder.Services.AddSingleton<ICloudFrontSigningService, CloudFrontSigningServic
 builder.Services.AddSingleton<TokenRevocationService>();
 builder.Services.AddHostedService<TokenRevocationCleanupService>();
 
+builder.Services.AddScoped<IOtpVerificationService, OtpVerificationService>();
 builder.Services.AddScoped<IAuthenticationCookieService, AuthenticationCookieService>();
 builder.Services.AddScoped<IClientInfoService, ClientInfoService>();
 builder.Services.AddSingleton<IResponseSanitizer, ResponseSanitizer>();
