@@ -1,7 +1,7 @@
 // The stand-in program for the servers that the back end calls and that can't be had here, all on
 // 127.0.0.1: SQL Server (TdsServer, port TdsPort), and on one HTTP port (Urls) the AWS Secrets
 // Manager endpoint, the SMS gateway at /sms and ip-api.com as a proxy target; Amazon SES SMTP
-// (SmtpServer, port SmtpPort). Databases, stored messages and the SMTP certificate (as PEM, for the
+// (SesSmtpServer, port SmtpPort). Databases, stored messages and the SMTP certificate (as PEM, for the
 // back end to trust) go into DataDirectory.
 using System.Text.Json.Nodes;
 using TalriNex.StandIns;
@@ -19,7 +19,7 @@ IpApiEndpoint.Map(app, Path.Combine(AppContext.BaseDirectory, "ip-ranges.json"))
 
 var catalog = new SqlCatalog(Path.Combine(AppContext.BaseDirectory, "Schema.sql"), Path.Combine(dataDirectory, "databases"));
 var tds = new TdsServer(catalog, int.Parse(settings["TdsPort"] ?? "14330"));
-var smtp = new SmtpServer(
+var smtp = new SesSmtpServer(
     int.Parse(settings["SmtpPort"] ?? "14587"),
     settings["AWS_SES_SMTP_USERNAME"] ?? "",
     settings["AWS_SES_SMTP_PASSWORD"] ?? "",

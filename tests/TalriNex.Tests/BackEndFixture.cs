@@ -33,6 +33,8 @@ namespace TalriNex.Tests
             _standIns.BeginOutputReadLine();
             foreach (var port in new[] { 14330, 14380, 14587 })
                 WaitForPort(port);
+            if (_standIns.HasExited)
+                throw new InvalidOperationException("The stand-in servers did not start: are their ports taken?");
 
             Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_SECRETS_MANAGER", "http://127.0.0.1:14380");
             Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:14380");
