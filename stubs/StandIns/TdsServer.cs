@@ -172,20 +172,20 @@ namespace TalriNex.StandIns
             var procedure = nameLength == 0xFFFF ? (reader.UShort() == 10 ? "sp_executesql" : "") : reader.Chars(nameLength);
             reader.UShort();
 
-            var parameters = new List<(string Name, bool Output, object? Value)>();
-            while (reader.Position < message.Length && reader.Peek() is not (0x80 or 0xFF))
-            {
-                var name = reader.BVarChar().Trim();
-                var status = reader.Byte();
-                parameters.Add((name, (status & 0x01) != 0, TdsTypes.ReadValue(reader, TdsTypes.ReadTypeInfo(reader))));
-            }
-
-            var values = SqlSession.NewValues();
-            foreach (var parameter in parameters.Where(p => p.Name.Length > 0))
-                values[parameter.Name] = parameter.Value;
-
             try
             {
+                var parameters = new List<(string Name, bool Output, object? Value)>();
+                while (reader.Position < message.Length && reader.Peek() is not (0x80 or 0xFF))
+                {
+                    var name = reader.BVarChar().Trim();
+                    var status = reader.Byte();
+                    parameters.Add((name, (status & 0x01) != 0, TdsTypes.ReadValue(reader, TdsTypes.ReadTypeInfo(reader))));
+                }
+
+                var values = SqlSession.NewValues();
+                foreach (var parameter in parameters.Where(p => p.Name.Length > 0))
+                    values[parameter.Name] = parameter.Value;
+
                 var outcomes = procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase)
                     ? session.RunBatch((string)parameters[0].Value!, values)
                     : session.RunProcedure(procedure, values);
