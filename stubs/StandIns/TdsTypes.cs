@@ -1,8 +1,7 @@
-// Part of the SQL Server stand-in (see TdsServer.cs): the TDS data types that SqlClient sends as
-// parameters, table-valued parameters among them, and the three that results come back as:
-// bigint (INTN 8), float (FLTN 8) and nvarchar(max).
+// Part of the SQL Server stand-in (see TdsServer.cs): the TDS data types that the back end's calls
+// send as parameters (int, nvarchar, the varchar of output parameters, table-valued parameters), and
+// the three that results come back as: bigint (INTN 8), float (FLTN 8) and nvarchar(max).
 using System.Globalization;
-using System.Numerics;
 using System.Text;
 
 namespace TalriNex.StandIns
@@ -14,7 +13,7 @@ namespace TalriNex.StandIns
         Text
     }
 
-    public sealed record TypeInfo(byte Type, int Length, byte Scale);
+    public sealed record TypeInfo(byte Type, int Length);
 
     public static class TdsTypes
     {
@@ -23,28 +22,14 @@ namespace TalriNex.StandIns
             var type = reader.Byte();
             switch (type)
             {
-                case 0x30 or 0x32:
-                    return new TypeInfo(type, 1, 0);
-                case 0x34:
-                    return new TypeInfo(type, 2, 0);
-                case 0x38 or 0x3B:
-                    return new TypeInfo(type, 4, 0);
-                case 0x7F or 0x3E or 0x3D:
-                    return new TypeInfo(type, 8, 0);
-                case 0x26 or 0x68 or 0x6D or 0x6F or 0x24:
-                    return new TypeInfo(type, reader.Byte(), 0);
-                case 0x6A or 0x6C:
-                    var length = reader.Byte();
-                    reader.Byte();
-                    return new TypeInfo(type, length, reader.Byte());
-                case 0xA7 or 0xAF or 0xE7 or 0xEF:
+                case 0x26:
+                    return new TypeInfo(type, reader.Byte());
+                case 0xA7 or 0xE7:
                     var maxLength = reader.UShort();
                     reader.Bytes(5);
-                    return new TypeInfo(type, maxLength, 0);
-                case 0xA5 or 0xAD:
-                    return new TypeInfo(type, reader.UShort(), 0);
+                    return new TypeInfo(type, maxLength);
                 case 0xF3:
-                    return new TypeInfo(type, 0, 0);
+                    return new TypeInfo(type, 0);
                 default:
                     throw new NotSupportedException($"TDS type 0x{type:X2} is not supported by the SQL Server stand-in.");
             }
@@ -52,15 +37,20 @@ namespace TalriNex.StandIns
 
         public static object? ReadValue(TdsReader reader, TypeInfo info)
         {
-            switch (info.Type)
+            if (info.Type == 0xF3)
+                return ReadTable(reader);
+
+            if (info.Type == 0x26)
             {
-                case 0x30 or 0x32 or 0x34 or 0x38 or 0x7F or 0x3B or 0x3E or 0x3D:
-                    return Decode(info, reader.Bytes(info.Length));
-                case 0x26 or 0x68 or 0x6D or 0x6F or 0x24 or 0x6A or 0x6C:
-                    var length = reader.Byte();
-                    return length == 0 ? null : Decode(info, reader.Bytes(length));
-                case 0xF3:
-                    return ReadTable(reader);
+                var length = reader.Byte();
+                return length switch
+                {
+                    0 => null,
+                    1 => (long)reader.Byte(),
+                    2 => (long)BitConverter.ToInt16(reader.Bytes(2)),
+                    4 => (long)BitConverter.ToInt32(reader.Bytes(4)),
+                    _ => BitConverter.ToInt64(reader.Bytes(8))
+                };
             }
 
             byte[]? bytes;
@@ -74,7 +64,10 @@ namespace TalriNex.StandIns
                 bytes = length == 0xFFFF ? null : reader.Bytes(length);
             }
 
-            return bytes == null ? null : Decode(info, bytes);
+            if (bytes == null)
+                return null;
+
+            return info.Type == 0xE7 ? Encoding.Unicode.GetString(bytes) : Encoding.Latin1.GetString(bytes);
         }
 
         private static byte[]? ReadPartiallyLengthPrefixed(TdsReader reader)
@@ -87,39 +80,6 @@ namespace TalriNex.StandIns
                 bytes.Write(reader.Bytes((int)chunk));
 
             return bytes.ToArray();
-        }
-
-        private static object Decode(TypeInfo info, byte[] bytes)
-        {
-            switch (info.Type)
-            {
-                case 0xE7 or 0xEF:
-                    return Encoding.Unicode.GetString(bytes);
-                case 0xA7 or 0xAF:
-                    return Encoding.Latin1.GetString(bytes);
-                case 0xA5 or 0xAD:
-                    return bytes;
-                case 0x24:
-                    return new Guid(bytes).ToString();
-                case 0x3B or 0x3E or 0x6D:
-                    return bytes.Length == 4 ? BitConverter.ToSingle(bytes) : BitConverter.ToDouble(bytes);
-                case 0x3D or 0x6F:
-                    var days = BitConverter.ToInt32(bytes);
-                    var ticks = BitConverter.ToUInt32(bytes, 4);
-                    return new DateTime(1900, 1, 1).AddDays(days).AddMilliseconds(ticks * 10 / 3.0)
-                        .ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-                case 0x6A or 0x6C:
-                    var magnitude = (double)new BigInteger(bytes.AsSpan(1), isUnsigned: true);
-                    return (bytes[0] == 0 ? -magnitude : magnitude) / Math.Pow(10, info.Scale);
-                default:
-                    return bytes.Length switch
-                    {
-                        1 => (long)bytes[0],
-                        2 => (long)BitConverter.ToInt16(bytes),
-                        4 => (long)BitConverter.ToInt32(bytes),
-                        _ => BitConverter.ToInt64(bytes)
-                    };
-            }
         }
 
         private static SqlTable ReadTable(TdsReader reader)
