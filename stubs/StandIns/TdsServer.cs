@@ -10,7 +10,7 @@ namespace TalriNex.StandIns
 {
     public sealed class TdsServer
     {
-        private const int PacketSize = 4096;
+        public const int PacketSize = 4096;
         private const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttention = 0x20;
         private const ushort SelectCommand = 0xC1, ExecuteCommand = 0xE0;
         private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
@@ -62,7 +62,7 @@ namespace TalriNex.StandIns
                             break;
                     }
 
-                    Send(stream, response.ToArray());
+                    Send(stream, response);
                 }
             }
             catch (IOException)
@@ -92,15 +92,15 @@ namespace TalriNex.StandIns
             }
         }
 
-        private static void Send(Stream stream, byte[] data)
+        private static void Send(Stream stream, TdsWriter response)
         {
-            byte packetId = 1;
-            for (var offset = 0; offset == 0 || offset < data.Length; offset += PacketSize - 8)
+            var packets = response.Packets().ToList();
+            for (var i = 0; i < packets.Count; i++)
             {
-                var length = Math.Min(PacketSize - 8, data.Length - offset);
-                var last = offset + length >= data.Length;
-                stream.Write(new byte[] { 0x04, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0x33, packetId++, 0 });
-                stream.Write(data, offset, length);
+                var length = packets[i].Count + 8;
+                var last = i == packets.Count - 1;
+                stream.Write(new byte[] { 0x04, (byte)(last ? 1 : 0), (byte)(length >> 8), (byte)length, 0, 0x33, (byte)(i + 1), 0 });
+                stream.Write(packets[i]);
             }
         }
 

@@ -150,10 +150,17 @@ namespace TalriNex.StandIns
 
             var bytes = Encoding.Unicode.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture) ?? "");
             writer.ULong((ulong)bytes.Length);
-            if (bytes.Length > 0)
+            for (var offset = 0; offset < bytes.Length;)
             {
-                writer.UInt((uint)bytes.Length);
-                writer.Bytes(bytes);
+                // A chunk stands whole in one packet with its length, the packet ending early where too little
+                // room is left: SqlClient does not always read a chunk that runs on into the next packet.
+                if (writer.Room < 6)
+                    writer.EndPacket();
+
+                var chunk = Math.Min(bytes.Length - offset, writer.Room - 4);
+                writer.UInt((uint)chunk);
+                writer.Bytes(bytes[offset..(offset + chunk)]);
+                offset += chunk;
             }
 
             writer.UInt(0);
