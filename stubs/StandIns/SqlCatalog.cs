@@ -1,7 +1,8 @@
 // Part of the SQL Server stand-in (see TdsServer.cs): reads the T-SQL schema that ships in
 // src/Database/Schema.sql (batches separated by GO) and makes each database named at login a SQLite
 // database of its own: CREATE TABLE runs there with the least rewriting, CREATE TYPE ... AS TABLE is
-// kept as its column list and CREATE PROCEDURE as its statements.
+// kept as its column list and CREATE PROCEDURE as its parameters (name, type, default) and statements.
+// Every statement, a query's text too, runs on SQLite after Rewrite.
 using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -11,6 +12,7 @@ namespace TalriNex.StandIns
     public sealed class SqlCatalog
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
+        private const string Parameter = @"(@\w+)\s+(\w+)(?:\s*\([^)]*\))?(?:\s*=\s*('(?:[^']|'')*'|[^\s,]+))?";
 
         private readonly string _directory;
         private readonly List<string> _tables = new();
@@ -28,8 +30,12 @@ namespace TalriNex.StandIns
                 Match match;
                 if ((match = Regex.Match(text, @"^CREATE\s+TYPE\s+(\w+)\s+AS\s+TABLE\s*\((.*)\)$", Options)).Success)
                     Types[match.Groups[1].Value] = match.Groups[2].Value;
-                else if ((match = Regex.Match(text, @"^CREATE\s+PROC(?:EDURE)?\s+(\w+).*?\bAS\s+BEGIN\b(.*)\bEND$", Options)).Success)
-                    Procedures[match.Groups[1].Value] = SplitStatements(match.Groups[2].Value);
+                else if ((match = Regex.Match(text, @"^CREATE\s+PROC(?:EDURE)?\s+(\w+)(.*?)\bAS\s+BEGIN\b(.*)\bEND$", Options)).Success)
+                    Procedures[match.Groups[1].Value] = new SqlProcedure(
+                        Regex.Matches(match.Groups[2].Value, Parameter)
+                            .Select(p => (p.Groups[1].Value, p.Groups[2].Value, p.Groups[3].Success ? p.Groups[3].Value : null))
+                            .ToList(),
+                        SplitStatements(match.Groups[3].Value));
                 else if (text.Length > 0)
                     _tables.Add(Rewrite(text));
             }
@@ -37,7 +43,7 @@ namespace TalriNex.StandIns
 
         public Dictionary<string, string> Types { get; } = new(StringComparer.OrdinalIgnoreCase);
 
-        public Dictionary<string, List<string>> Procedures { get; } = new(StringComparer.OrdinalIgnoreCase);
+        public Dictionary<string, SqlProcedure> Procedures { get; } = new(StringComparer.OrdinalIgnoreCase);
 
         public SqlSession Open(string database)
         {

@@ -1,5 +1,6 @@
-// Part of the SQL Server stand-in (see TdsServer.cs): what running one statement gives back, and a
-// table-valued parameter as it arrives.
+// Part of the SQL Server stand-in (see TdsServer.cs): what running one statement gives back, a
+// table-valued parameter as it arrives, a stored procedure as the schema declares it, and an error
+// that SQL Server raises with a number of its own.
 namespace TalriNex.StandIns
 {
     public abstract record SqlOutcome;
@@ -9,4 +10,16 @@ namespace TalriNex.StandIns
     public sealed record SqlRowCount(int Count) : SqlOutcome;
 
     public sealed record SqlTable(string TypeName, List<object?[]> Rows);
+
+    public sealed record SqlProcedure(List<(string Name, string Type, string? Default)> Parameters, List<string> Statements);
+
+    public sealed class SqlServerError : Exception
+    {
+        public SqlServerError(int number, string message) : base(message)
+        {
+            Number = number;
+        }
+
+        public int Number { get; }
+    }
 }

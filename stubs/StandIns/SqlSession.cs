@@ -1,7 +1,9 @@
 // Part of the SQL Server stand-in (see TdsServer.cs): one login's SQLite connection. Statements run
 // one by one with their @parameters bound by name as SQL Server compares names (case-insensitive,
 // trailing spaces ignored); a table-valued parameter becomes a temporary table with the columns of
-// its type, and SET @x = ... sets a variable, which an output parameter then returns.
+// its type, and SET @x = ... sets a variable, which an output parameter then returns. A procedure's
+// parameters take their declared INT type and, when not sent, their default, as on SQL Server.
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
@@ -23,10 +25,22 @@ namespace TalriNex.StandIns
         public IEnumerable<SqlOutcome> RunProcedure(string name, Dictionary<string, object?> values)
         {
             name = name.Split('.').Last().Trim('[', ']');
-            if (!_catalog.Procedures.TryGetValue(name, out var statements))
+            if (!_catalog.Procedures.TryGetValue(name, out var procedure))
                 throw new InvalidOperationException($"Could not find stored procedure '{name}'.");
 
-            return Run(statements, values);
+            foreach (var (parameter, type, fallback) in procedure.Parameters)
+            {
+                if (!values.TryGetValue(parameter, out var value))
+                    values[parameter] = _catalog.Types.ContainsKey(type) ? new SqlTable(type, new List<object?[]>())
+                        : fallback != null ? Select(fallback, values)
+                        : throw new SqlServerError(201, $"Procedure or function '{name}' expects parameter '{parameter}', which was not supplied.");
+                else if (type.Equals("INT", StringComparison.OrdinalIgnoreCase) && value is string text)
+                    values[parameter] = text.Trim().Length == 0 ? 0L
+                        : int.TryParse(text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out var number) ? (long)number
+                        : throw new SqlServerError(8114, "Error converting data type nvarchar to int.");
+            }
+
+            return Run(procedure.Statements, values);
         }
 
         public IEnumerable<SqlOutcome> RunBatch(string sql, Dictionary<string, object?> values)
@@ -48,7 +62,7 @@ namespace TalriNex.StandIns
 
                     var assignment = Regex.Match(sql, @"^SET\s+(@\w+)\s*=\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                     if (assignment.Success)
-                        values[assignment.Groups[1].Value] = ((SqlResultSet)Execute("SELECT " + assignment.Groups[2].Value, values)).Rows[0][0];
+                        values[assignment.Groups[1].Value] = Select(assignment.Groups[2].Value, values);
                     else if (!Regex.IsMatch(sql, @"^SET\s", RegexOptions.IgnoreCase))
                         yield return Execute(sql, values);
                 }
@@ -75,6 +89,9 @@ namespace TalriNex.StandIns
                 Execute($"INSERT INTO temp.{table} VALUES ({string.Join(", ", values.Keys)})", values);
             }
         }
+
+        private object? Select(string expression, Dictionary<string, object?> values)
+            => ((SqlResultSet)Execute("SELECT " + expression, values)).Rows[0][0];
 
         private SqlOutcome Execute(string sql, Dictionary<string, object?> values)
         {

@@ -159,7 +159,7 @@ namespace TalriNex.StandIns
             }
             catch (Exception ex)
             {
-                WriteError(response, ex.Message);
+                WriteError(response, ex);
                 WriteDone(response, 0xFD, DoneError, 0, 0);
             }
         }
@@ -174,16 +174,17 @@ namespace TalriNex.StandIns
 
             try
             {
-                var parameters = new List<(string Name, bool Output, object? Value)>();
+                var parameters = new List<(string Name, byte Status, object? Value)>();
                 while (reader.Position < message.Length && reader.Peek() is not (0x80 or 0xFF))
                 {
                     var name = reader.BVarChar().Trim();
                     var status = reader.Byte();
-                    parameters.Add((name, (status & 0x01) != 0, TdsTypes.ReadValue(reader, TdsTypes.ReadTypeInfo(reader))));
+                    parameters.Add((name, status, TdsTypes.ReadValue(reader, TdsTypes.ReadTypeInfo(reader))));
                 }
 
+                // A parameter sent with the "default value" status (a null value from SqlClient) counts as not sent.
                 var values = SqlSession.NewValues();
-                foreach (var parameter in parameters.Where(p => p.Name.Length > 0))
+                foreach (var parameter in parameters.Where(p => p.Name.Length > 0 && (p.Status & 0x02) == 0))
                     values[parameter.Name] = parameter.Value;
 
                 var outcomes = procedure.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase)
@@ -195,7 +196,7 @@ namespace TalriNex.StandIns
                 response.Int(0);
                 for (var i = 0; i < parameters.Count; i++)
                 {
-                    if (!parameters[i].Output)
+                    if ((parameters[i].Status & 0x01) == 0)
                         continue;
 
                     var value = values.GetValueOrDefault(parameters[i].Name);
@@ -214,7 +215,7 @@ namespace TalriNex.StandIns
             }
             catch (Exception ex)
             {
-                WriteError(response, ex.Message);
+                WriteError(response, ex);
                 WriteDone(response, 0xFE, DoneError, ExecuteCommand, 0);
             }
         }
@@ -256,15 +257,15 @@ namespace TalriNex.StandIns
             }
         }
 
-        private static void WriteError(TdsWriter response, string message)
+        private static void WriteError(TdsWriter response, Exception error)
         {
             WriteToken(response, 0xAA, w =>
             {
-                w.Int(50000);
+                w.Int(error is SqlServerError sqlServerError ? sqlServerError.Number : 50000);
                 w.Byte(1);
                 w.Byte(16);
-                w.UShort((ushort)message.Length);
-                w.Bytes(Encoding.Unicode.GetBytes(message));
+                w.UShort((ushort)error.Message.Length);
+                w.Bytes(Encoding.Unicode.GetBytes(error.Message));
                 w.BVarChar("127.0.0.1");
                 w.BVarChar("");
                 w.Int(1);
