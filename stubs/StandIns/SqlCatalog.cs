@@ -51,6 +51,7 @@ namespace TalriNex.StandIns
             var connection = new SqliteConnection($"Data Source={path}");
             connection.Open();
             connection.CreateFunction("GETDATE", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
+            connection.CreateFunction("LEN", (string? text) => text?.TrimEnd(' ').Length);
 
             lock (_gate)
             {
@@ -73,6 +74,10 @@ namespace TalriNex.StandIns
         {
             sql = Regex.Replace(sql, @"\bINT\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "INTEGER", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\(\s*MAX\s*\)", "", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"^SELECT\s+TOP\s*\(?\s*(\d+)\s*\)?\s+(.*)$", "SELECT $2 LIMIT $1", Options);
+            sql = Regex.Replace(sql, @"(?:\[dbo\]|\bdbo)\.", "", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(?:\bN)?('(?:[^']|'')*')", "$1");
+            sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             return Regex.Replace(sql, @"\bCAST\s*\((.*?)\s+AS\s+DATE\s*\)", "date($1)", Options);
         }
 
