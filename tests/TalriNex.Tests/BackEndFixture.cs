@@ -94,6 +94,9 @@ namespace TalriNex.Tests
 
         public void Dispose()
         {
+            // The stand-ins go first: a read still waiting on one then ends, and the back end can stop.
+            _standIns.Kill(entireProcessTree: true);
+            _standIns.WaitForExit();
             Factory.Dispose();
             using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
             {
@@ -101,8 +104,6 @@ namespace TalriNex.Tests
                 store.Remove(_smtpCertificate);
             }
 
-            _standIns.Kill(entireProcessTree: true);
-            _standIns.WaitForExit();
             Directory.Delete(DataDirectory, recursive: true);
         }
     }

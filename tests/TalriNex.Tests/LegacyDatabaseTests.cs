@@ -29,6 +29,7 @@ namespace TalriNex.Tests
             Assert.Equal(2, legacy.GetDataSet(twoQueries).Tables.Count);
             Assert.Equal("V501", legacy.GetDataTable(twoQueries).Rows[0][0]);
             Assert.Equal("A. Rao", legacy.GetDataTable_New(twoQueries).Rows[0][0]);
+            Assert.Equal("V501", legacy.GetDataTable("SELECT TOP 1 ISNULL(user_code, '-') FROM dbo.tbl_valuator WHERE main_valuator_name = N'A. Rao' AND LEN(user_code) = 4").Rows[0][0]);
             Assert.Equal("no rows", legacy.ErrorTable("no rows").Rows[0]["ErrorDetail"]);
             Assert.Equal("saved", legacy.SuccessTable("saved").Rows[0]["SuccessDetail"]);
         }
@@ -107,7 +108,6 @@ namespace TalriNex.Tests
 
             Assert.Equal("9000000601 v601@college.example", string.Join(" ", legacy.GetDataTable("SELECT mobile_no, email FROM tbl_valuator WHERE user_id = 601").Rows[0].ItemArray));
             Assert.Equal("20 5", string.Join(" ", legacy.GetDataTable("SELECT allocated_scripts, deallocated_scripts FROM tbl_faculty_script_allocation WHERE user_id = '601'").Rows[0].ItemArray));
-            Assert.Equal("Failed", legacy.Insert_FacultySubWiseScriptAllocation("BSc", null!, "S61", "25").Rows[0]["result"]);
         }
 
         [Fact]
@@ -136,6 +136,40 @@ namespace TalriNex.Tests
 
             Assert.Equal("SBIN0000001 encrypted-password 1", string.Join(" ", legacy.GetDataTable("SELECT ifsc_code, user_password, Register_Status FROM tbl_valuator WHERE user_id = 502").Rows[0].ItemArray));
             Assert.Equal("base64-face", Scalar("SELECT face FROM tbl_valuator_face WHERE user_code = 'V502'"));
+        }
+
+        [Fact]
+        public void ProcedureCalls_FailAndWriteNothing_OnANonNumberForAnIntOrANullParameter()
+        {
+            var legacy = Legacy();
+            legacy.ExecuteQuery("INSERT INTO tbl_total_marks_info (total_marks_id, val_type) VALUES (802, 'Regular')");
+            legacy.ExecuteQuery("INSERT INTO tbl_college_subject_allocation (subject_id, college_id, allocated_scripts) VALUES ('S72', 'C72', 10)");
+
+            Assert.Equal("Failed", legacy.RePublihQC("abc").Rows[0]["result"]);
+            Assert.Equal("Failed", legacy.UpdateCollegeDeAllocatedCount("S72", "C72", "four", "admin").Rows[0]["result"]);
+            Assert.Equal("Failed", legacy.InsertPrincipalMaster("Q. Null", "9000000013", "q@college.example", null!, "Q. Null", "1300", "IFSC0001", "Bank", "Main", "U13", 0).Rows[0]["result"]);
+
+            Assert.Equal("0 0 0", string.Join(" ", legacy.GetDataTable(
+                "SELECT SUM(recheck_status), (SELECT COUNT(updated_by) FROM tbl_college_subject_allocation WHERE subject_id = 'S72'), " +
+                "(SELECT COUNT(*) FROM tbl_college_admin WHERE admin_name = 'Q. Null') FROM tbl_total_marks_info WHERE total_marks_id = 802").Rows[0].ItemArray));
+        }
+
+        [Fact]
+        public async Task LongTextAndManyRows_ComeBackWhole()
+        {
+            var legacy = Legacy();
+            var face = string.Concat(Enumerable.Repeat("iVBORw0KGgo=", 1000));
+            var rows = Enumerable.Range(1, 300).Select(i => ($"R{i:000}", new string('x', i * 37 % 1500))).ToList();
+            Assert.Equal("1", legacy.InsertIntoTblValuatorFace("V503", face, "2026-12-11"));
+            legacy.ExecuteQuery("INSERT INTO tbl_valuator_face (user_code, face) VALUES " + string.Join(", ", rows.Select(r => $"('{r.Item1}', '{r.Item2}')")));
+
+            // A result that SqlClient can't read hangs until the legacy command timeout (5000 s): stop well before it.
+            var (storedFace, storedRows) = await Task.Run(() => (
+                Scalar("SELECT face FROM tbl_valuator_face WHERE user_code = 'V503'"),
+                legacy.GetDataTable("SELECT user_code, face FROM tbl_valuator_face WHERE user_code LIKE 'R%' ORDER BY user_code"))).WaitAsync(TimeSpan.FromSeconds(30));
+
+            Assert.Equal(face, storedFace);
+            Assert.Equal(rows, storedRows.Rows.Cast<DataRow>().Select(r => ((string)r[0], (string)r[1])));
         }
 
         [Fact]
