@@ -1,7 +1,7 @@
 // Part of the SQL Server stand-in (see TdsServer.cs): reads the T-SQL schema that ships in
 // src/Database/Schema.sql (batches separated by GO) and makes each database named at login a SQLite
 // database of its own: CREATE TABLE runs there with the least rewriting, CREATE TYPE ... AS TABLE is
-// kept as its column list and CREATE PROCEDURE as its parameters (name, type, default) and statements.
+// kept as its column list and CREATE PROCEDURE as its parameters (name, type) and statements.
 // Every statement, a query's text too, runs on SQLite after Rewrite.
 using System.Text;
 using System.Text.RegularExpressions;
@@ -12,7 +12,6 @@ namespace TalriNex.StandIns
     public sealed class SqlCatalog
     {
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-        private const string Parameter = @"(@\w+)\s+(\w+)(?:\s*\([^)]*\))?(?:\s*=\s*('(?:[^']|'')*'|[^\s,]+))?";
 
         private readonly string _directory;
         private readonly List<string> _tables = new();
@@ -32,9 +31,7 @@ namespace TalriNex.StandIns
                     Types[match.Groups[1].Value] = match.Groups[2].Value;
                 else if ((match = Regex.Match(text, @"^CREATE\s+PROC(?:EDURE)?\s+(\w+)(.*?)\bAS\s+BEGIN\b(.*)\bEND$", Options)).Success)
                     Procedures[match.Groups[1].Value] = new SqlProcedure(
-                        Regex.Matches(match.Groups[2].Value, Parameter)
-                            .Select(p => (p.Groups[1].Value, p.Groups[2].Value, p.Groups[3].Success ? p.Groups[3].Value : null))
-                            .ToList(),
+                        Regex.Matches(match.Groups[2].Value, @"(@\w+)\s+(\w+)").Select(p => (p.Groups[1].Value, p.Groups[2].Value)).ToList(),
                         SplitStatements(match.Groups[3].Value));
                 else if (text.Length > 0)
                     _tables.Add(Rewrite(text));

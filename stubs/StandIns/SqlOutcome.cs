@@ -11,7 +11,7 @@ namespace TalriNex.StandIns
 
     public sealed record SqlTable(string TypeName, List<object?[]> Rows);
 
-    public sealed record SqlProcedure(List<(string Name, string Type, string? Default)> Parameters, List<string> Statements);
+    public sealed record SqlProcedure(List<(string Name, string Type)> Parameters, List<string> Statements);
 
     public sealed class SqlServerError : Exception
     {

@@ -2,7 +2,7 @@
 // one by one with their @parameters bound by name as SQL Server compares names (case-insensitive,
 // trailing spaces ignored); a table-valued parameter becomes a temporary table with the columns of
 // its type, and SET @x = ... sets a variable, which an output parameter then returns. A procedure's
-// parameters take their declared INT type and, when not sent, their default, as on SQL Server.
+// parameters must be sent and take their declared INT type, as on SQL Server.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -28,13 +28,11 @@ namespace TalriNex.StandIns
             if (!_catalog.Procedures.TryGetValue(name, out var procedure))
                 throw new InvalidOperationException($"Could not find stored procedure '{name}'.");
 
-            foreach (var (parameter, type, fallback) in procedure.Parameters)
+            foreach (var (parameter, type) in procedure.Parameters)
             {
                 if (!values.TryGetValue(parameter, out var value))
-                    values[parameter] = _catalog.Types.ContainsKey(type) ? new SqlTable(type, new List<object?[]>())
-                        : fallback != null ? Select(fallback, values)
-                        : throw new SqlServerError(201, $"Procedure or function '{name}' expects parameter '{parameter}', which was not supplied.");
-                else if (type.Equals("INT", StringComparison.OrdinalIgnoreCase) && value is string text)
+                    throw new SqlServerError(201, $"Procedure or function '{name}' expects parameter '{parameter}', which was not supplied.");
+                if (type.Equals("INT", StringComparison.OrdinalIgnoreCase) && value is string text)
                     values[parameter] = text.Trim().Length == 0 ? 0L
                         : int.TryParse(text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out var number) ? (long)number
                         : throw new SqlServerError(8114, "Error converting data type nvarchar to int.");
@@ -62,7 +60,7 @@ namespace TalriNex.StandIns
 
                     var assignment = Regex.Match(sql, @"^SET\s+(@\w+)\s*=\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                     if (assignment.Success)
-                        values[assignment.Groups[1].Value] = Select(assignment.Groups[2].Value, values);
+                        values[assignment.Groups[1].Value] = ((SqlResultSet)Execute("SELECT " + assignment.Groups[2].Value, values)).Rows[0][0];
                     else if (!Regex.IsMatch(sql, @"^SET\s", RegexOptions.IgnoreCase))
                         yield return Execute(sql, values);
                 }
@@ -89,9 +87,6 @@ namespace TalriNex.StandIns
                 Execute($"INSERT INTO temp.{table} VALUES ({string.Join(", ", values.Keys)})", values);
             }
         }
-
-        private object? Select(string expression, Dictionary<string, object?> values)
-            => ((SqlResultSet)Execute("SELECT " + expression, values)).Rows[0][0];
 
         private SqlOutcome Execute(string sql, Dictionary<string, object?> values)
         {
