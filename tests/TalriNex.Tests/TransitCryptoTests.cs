@@ -39,13 +39,13 @@ namespace TalriNex.Tests
 
             var response = (OkObjectResult)_secureApi.EncryptResponse(new { status = "Success" });
             var body = JObject.FromObject(response.Value!);
-            var envelope = _client.Decrypt<JsonElement>(new StrongCryptoService.EncryptedResponse
+            var decrypted = _client.Decrypt<JsonElement>(new StrongCryptoService.EncryptedResponse
             {
                 Payload = body["Payload"]!.ToString(),
                 IV = body["Iv"]!.ToString(),
                 Hmac = body["Hmac"]!.ToString()
             });
-            Assert.Equal("{\"status\":\"Success\"}", envelope.GetProperty("data").GetString());
+            Assert.Equal("Success", decrypted.GetProperty("status").GetString());
         }
 
         [Fact]
@@ -55,9 +55,12 @@ namespace TalriNex.Tests
             tampered.hmac = new string('0', 64);
             var incomplete = RequestFor(new { userId = "V001" });
             incomplete.iv = "";
+            var replayed = _client.Encrypt($"{{\"data\":\"V001\",\"timestamp\":{DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeMilliseconds()}}}", out var replayedIv);
 
             Assert.Equal("Request integrity validation failed.", Assert.Throws<CryptographicException>(() => _secureApi.DecryptRequest(tampered)).Message);
             Assert.Equal("Encrypted request is incomplete.", Assert.Throws<CryptographicException>(() => _secureApi.DecryptRequest(incomplete)).Message);
+            Assert.Equal("Encrypted request has expired.", Assert.Throws<CryptographicException>(() => _secureApi.DecryptRequest(
+                new EncryptedRequest { payload = replayed, iv = replayedIv, hmac = _client.ComputeHmac(replayed, replayedIv) })).Message);
         }
 
         [Fact]
@@ -70,6 +73,7 @@ namespace TalriNex.Tests
 
             Assert.Equal("[4,5]", _client.Decrypt<JsonElement>(envelope).GetProperty("data").GetRawText());
             Assert.Equal(bytes, _client.DecryptBinary(binary));
+            Assert.Equal("answer text", _client.Decrypt(_client.Encrypt("answer text", out var textIv), textIv));
             Assert.Equal(bytes, _client.DecryptImage(binary.Payload, binary.IV, binary.Hmac));
             Assert.True(_client.VerifyHmac(binary.Payload, binary.IV, _client.ComputeHmac(binary.Payload, binary.IV)));
         }

@@ -92,6 +92,7 @@ namespace TalriNex.Infrastructure.Security
             }
 
             var envelope = (JObject)envelopeToken;
+            ValidateTimestamp(envelope["timestamp"]);
             var dataToken = envelope["data"];
             if (dataToken == null || dataToken.Type == JTokenType.Null)
             {
@@ -173,7 +174,7 @@ namespace TalriNex.Infrastructure.Security
             }
         }
 
-        private static void ValidateTimestamp(JToken timestampToken)
+        private static void ValidateTimestamp(JToken? timestampToken)
         {
             if (timestampToken == null || !long.TryParse(timestampToken.ToString(), out var timestampUnixMs))
             {

@@ -86,7 +86,7 @@ namespace TalriNex.Infrastructure.Security
 
         public string Encrypt(string plainText, out string ivHex)
         {
-            var response = Encrypt((object)plainText);
+            var response = EncryptBinary(Encoding.UTF8.GetBytes(plainText));
             ivHex = response.IV;
             return response.Payload;
         }
