@@ -107,6 +107,10 @@ namespace TalriNex
             {
                 Result_Table.Rows.Add("Failed");
             }
+            finally
+            {
+                SqlCon.Close();
+            }
 
             return Result_Table;
         }
@@ -144,6 +148,10 @@ namespace TalriNex
             catch (Exception ErrorVariable)
             {
                 Result_Table.Rows.Add("Failed");
+            }
+            finally
+            {
+                SqlCon.Close();
             }
 
             return Result_Table;
@@ -183,6 +191,10 @@ namespace TalriNex
             {
                 Result_Table.Rows.Add("Failed");
             }
+            finally
+            {
+                SqlCon.Close();
+            }
 
             return Result_Table;
         }
@@ -211,6 +223,10 @@ namespace TalriNex
             catch (Exception ErrorVariable)
             {
                 Result_Table.Rows.Add("Failed");
+            }
+            finally
+            {
+                SqlCon.Close();
             }
 
             return Result_Table;
@@ -242,6 +258,10 @@ namespace TalriNex
             {
                 Result_Table.Rows.Add("Failed");
             }
+            finally
+            {
+                SqlCon.Close();
+            }
 
             return Result_Table;
         }
@@ -270,6 +290,10 @@ namespace TalriNex
             {
                 Result_Table.Rows.Add("Failed");
             }
+            finally
+            {
+                SqlCon.Close();
+            }
 
             return Result_Table;
         }
@@ -296,6 +320,10 @@ namespace TalriNex
             catch (Exception ex)
             {
                 Result = ex.ToString();
+            }
+            finally
+            {
+                SqlCon.Close();
             }
             return Result;
         }
@@ -324,6 +352,10 @@ namespace TalriNex
             {
                 Result = ex.ToString();
             }
+            finally
+            {
+                SqlCon.Close();
+            }
             return Result;
         }
 
@@ -345,6 +377,10 @@ namespace TalriNex
             catch (Exception ex)
             {
                 Result = ex.ToString();
+            }
+            finally
+            {
+                SqlCon.Close();
             }
             return Result;
         }
@@ -373,6 +409,10 @@ namespace TalriNex
             catch (Exception ErrorVariable)
             {
                 Result_Table.Rows.Add("Failed");
+            }
+            finally
+            {
+                SqlCon.Close();
             }
 
             return Result_Table;
@@ -417,6 +457,10 @@ namespace TalriNex
             {
                 Result_Table.Rows.Add("Failed");
             }
+            finally
+            {
+                SqlCon.Close();
+            }
 
             return Result_Table;
         }
@@ -428,8 +472,14 @@ namespace TalriNex
             cmd.Connection = SqlCon;
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
 
         }
@@ -460,8 +510,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
             string op = OpParam.Value as string;
             return op;
@@ -489,8 +545,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
             string op = OpParam.Value as string;
             return op;
@@ -516,8 +578,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
             string op = OpParam.Value as string;
             return op;
@@ -543,8 +611,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
             string op = OpParam.Value as string;
             return op;
@@ -576,8 +650,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
 
             string op = OpParam.Value as string;
@@ -610,8 +690,14 @@ namespace TalriNex
             cmd.Parameters.Add(OpParam);
             SqlCon.Open();
             cmd.CommandTimeout = 5000;
-            cmd.ExecuteNonQuery();
-            SqlCon.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                SqlCon.Close();
+            }
             cmd.Dispose();
 
             string op = OpParam.Value as string;

@@ -1,4 +1,5 @@
 using System.Data;
+using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.DependencyInjection;
 using TalriNex.Application.DTOs;
 using TalriNex.Domain.Entities;
@@ -23,6 +24,7 @@ namespace TalriNex.Tests
         public void Queries_ReturnTheirResultSets()
         {
             var legacy = Legacy();
+            Assert.Throws<SqlException>(() => legacy.ExecuteQuery("INSERT INTO tbl_no_such_table VALUES (1)"));
             legacy.ExecuteQuery("INSERT INTO tbl_valuator (user_id, user_code, main_valuator_name) VALUES (501, 'V501', 'A. Rao')");
             const string twoQueries = "SELECT user_code FROM tbl_valuator WHERE user_id = 501; SELECT main_valuator_name FROM tbl_valuator WHERE user_id = 501";
 
@@ -45,6 +47,9 @@ namespace TalriNex.Tests
             valuation.Tables.Add(TableOf(new AnnotationDto { total_marks_id = 701, pgno = 3, annotation = "tick", stepmarks = "1", created_by = 77 }));
             valuation.Tables.Add(TableOf(new TotalMarksDto { pin_total_marks_id = "701", pin_valuator_id = "77", pin_status = "1", pin_total_marks = "6.5", pin_script_barcode = "B701", pin_subject_code = "PHY1", pin_valuator_code = "V077" }));
 
+            valuation.Tables[2].Rows[0]["pin_total_marks_id"] = "x";
+            Assert.Throws<SqlException>(() => legacy.InsertUpdateValuationDetails_NA(valuation));
+            valuation.Tables[2].Rows[0]["pin_total_marks_id"] = "701";
             Assert.Equal("Success", legacy.InsertUpdateValuationDetails(valuation));
             Assert.Equal("Success", legacy.InsertUpdateValuationDetails_NA(valuation));
             Assert.Equal("Success", legacy.InsertUpdateValuationDetails_NALastCorrection(valuation));
@@ -152,6 +157,7 @@ namespace TalriNex.Tests
             Assert.Equal("0 0 0", string.Join(" ", legacy.GetDataTable(
                 "SELECT SUM(recheck_status), (SELECT COUNT(updated_by) FROM tbl_college_subject_allocation WHERE subject_id = 'S72'), " +
                 "(SELECT COUNT(*) FROM tbl_college_admin WHERE admin_name = 'Q. Null') FROM tbl_total_marks_info WHERE total_marks_id = 802").Rows[0].ItemArray));
+            Assert.Empty(legacy.RePublihQC("802").Rows);
         }
 
         [Fact]
