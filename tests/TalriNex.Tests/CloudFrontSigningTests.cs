@@ -37,6 +37,8 @@ namespace TalriNex.Tests
             Assert.Equal("K2STANDINKEY", query["Key-Pair-Id"]);
             Assert.StartsWith("{\"Statement\":[{\"Resource\":\"https://scripts.cdn.example/answer-scripts/2026/B1234.pdf\"", Encoding.UTF8.GetString(policy));
             Assert.True(key.VerifyData(policy, FromCloudFrontBase64(query["Signature"]!), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
+            var spaced = HttpUtility.ParseQueryString(new Uri(signing.GenerateSignedUrl("answer-scripts/B 12.pdf", "203.0.113.45")).Query);
+            Assert.Contains("\"Resource\":\"https://scripts.cdn.example/answer-scripts/B 12.pdf\"", Encoding.UTF8.GetString(FromCloudFrontBase64(spaced["Policy"]!)));
             Assert.Throws<ArgumentException>(() => signing.GenerateSignedUrl("answer-scripts/*", "203.0.113.45"));
         }
 

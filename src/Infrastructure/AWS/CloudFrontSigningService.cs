@@ -94,8 +94,8 @@ namespace TalriNex.Infrastructure.AWS
                         }}
                     }}]
                 }}";
-            // Strip whitespace — CloudFront requires compact JSON for signing
-            return System.Text.RegularExpressions.Regex.Replace(policyTemplate, @"\s+", "");
+            // Strip the template's line breaks and indentation — CloudFront requires compact JSON for signing
+            return System.Text.RegularExpressions.Regex.Replace(policyTemplate, @"\s*\n\s*", "");
         }
 
         private static string ToCloudFrontBase64(byte[] data)
