@@ -39,7 +39,7 @@ namespace TalriNex.Models
             SMSurl = SMS_URL;
 
             StreamWriter myWriter = null;
-            message = HttpUtility.UrlPathEncode(message);
+            message = Uri.EscapeDataString(message);
 
             string urlData = "?" + "username=" + HttpUtility.UrlPathEncode("ralrinor.in") + "&password=" + HttpUtility.UrlPathEncode(SMS_password) +
             "&source=" + HttpUtility.UrlPathEncode(SMS_sender) + "&dmobile=" + HttpUtility.UrlPathEncode(phoneNo) + "&dlttempid=" + HttpUtility.UrlPathEncode(SMS_template) + "&message=" + message;
@@ -63,10 +63,17 @@ namespace TalriNex.Models
                     myWriter.Close();
             }
 
-            HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
-            using (StreamReader sr = new StreamReader(objResponse.GetResponseStream()))
+            try
             {
-                SMS_message = sr.ReadToEnd();
+                HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
+                using (StreamReader sr = new StreamReader(objResponse.GetResponseStream()))
+                {
+                    SMS_message = sr.ReadToEnd();
+                }
+            }
+            catch (Exception e)
+            {
+                return e.Message;
             }
 
             return SMS_message;
