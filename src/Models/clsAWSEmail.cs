@@ -6,14 +6,14 @@ namespace TalriNex.Models
 {
     public static class clsAWSEmail
     {
-        public static string sendMessage(string email, string message1)
+        public static string sendMessage(string email, string message)
         {
             if (string.IsNullOrWhiteSpace(email))
             {
                 return "Recipient email address is required.";
             }
 
-            if (string.IsNullOrWhiteSpace(message1))
+            if (string.IsNullOrWhiteSpace(message))
             {
                 return "OTP message is required.";
             }
@@ -40,7 +40,7 @@ namespace TalriNex.Models
 
             var fromEmail = Environment.GetEnvironmentVariable("RENVILOR_EMAIL_FROM") ?? "evaluation-support@mail.example";
             var fromName = Environment.GetEnvironmentVariable("RENVILOR_EMAIL_FROM_NAME") ?? "RENVILOR Digital Evaluation";
-            var safeMessage = WebUtility.HtmlEncode(message1);
+            var safeMessage = WebUtility.HtmlEncode(message);
             var body = "Dear Sir / Madam,<br /><br />The One Time Password (OTP) for RENVILOR Digital Evaluation Login is " + $"<strong>{safeMessage}</strong>." + "<br /><br />Warm Regards,<br />RENVILOR Digital Evaluation Support";
 
             try
