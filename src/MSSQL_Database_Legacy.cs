@@ -138,7 +138,7 @@ namespace TalriNex
                 cmd.Parameters.AddWithValue("@pin_bank_name", cad_bank_name);
                 cmd.Parameters.AddWithValue("@pin_branch_name", cad_branch_name);
                 cmd.Parameters.AddWithValue("@pin_user_code", UserName);
-                cmd.Parameters.AddWithValue("@pin_admin_id", (cad_info_id == 0) ? 0 : cad_info_id);
+                cmd.Parameters.AddWithValue("@pin_admin_id", cad_info_id);
 
                 SqlCon.Open();
                 Result = cmd.ExecuteNonQuery().ToString();
@@ -180,7 +180,7 @@ namespace TalriNex
                 cmd.Parameters.AddWithValue("@pin_bank_name", cad_bank_name);
                 cmd.Parameters.AddWithValue("@pin_branch_name", cad_branch_name);
                 cmd.Parameters.AddWithValue("@pin_user_code", UserName);
-                cmd.Parameters.AddWithValue("@pin_admin_id", (cad_info_id == 0) ? 0 : cad_info_id);
+                cmd.Parameters.AddWithValue("@pin_admin_id", cad_info_id);
 
                 SqlCon.Open();
                 Result = cmd.ExecuteNonQuery().ToString();
@@ -250,7 +250,6 @@ namespace TalriNex
 
                 SqlCon.Open();
                 Result = cmd.ExecuteNonQuery().ToString();
-                cmd.Dispose();
                 SqlCon.Close();
                 cmd.Dispose();
             }
@@ -424,7 +423,6 @@ namespace TalriNex
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.Parameters.AddWithValue("@pin_user_id", userid);
             cmd.Parameters.AddWithValue("@pin_date", date);
-            cmd.CommandType = CommandType.StoredProcedure;
             SqlDataAdapter adapt = new SqlDataAdapter(cmd);
             DataTable dt = new DataTable();
             adapt.Fill(dt);
@@ -519,8 +517,7 @@ namespace TalriNex
                 SqlCon.Close();
             }
             cmd.Dispose();
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
 
         }
 
@@ -554,8 +551,7 @@ namespace TalriNex
                 SqlCon.Close();
             }
             cmd.Dispose();
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
         }
         public String InsertUpdateValuationDetails_NALastCorrection(DataSet ds)
         {
@@ -587,8 +583,7 @@ namespace TalriNex
                 SqlCon.Close();
             }
             cmd.Dispose();
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
         }
 
         public String MarksParkingLocal_InsertUpdateValuationDetails(DataSet ds,String ValType)
@@ -620,8 +615,7 @@ namespace TalriNex
                 SqlCon.Close();
             }
             cmd.Dispose();
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
         }
 
         public String InsertUpdateValuationDetails_RC_New(DataSet ds)
@@ -660,8 +654,7 @@ namespace TalriNex
             }
             cmd.Dispose();
 
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
         }
 
         public String InsertUpdateValuationDetails_RC(DataSet ds)
@@ -700,8 +693,7 @@ namespace TalriNex
             }
             cmd.Dispose();
 
-            string op = OpParam.Value as string;
-            return op;
+            return OpParam.Value as string;
         }
         public void Dispose()
         {
