@@ -30,20 +30,14 @@ namespace TalriNex.Models
         {
             string SMS_message = "";
 
-            string SMS_password, SMS_template, SMS_sender, SMSurl;
-
-            SMS_password = SMS_PASSWORD;
-            SMS_template = SMS_TEMPLATE;
-            SMS_sender = SMS_SENDER;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            SMSurl = SMS_URL;
 
             StreamWriter myWriter = null;
             message = Uri.EscapeDataString(message);
 
-            string urlData = "?" + "username=" + HttpUtility.UrlPathEncode("ralrinor.in") + "&password=" + HttpUtility.UrlPathEncode(SMS_password) +
-            "&source=" + HttpUtility.UrlPathEncode(SMS_sender) + "&dmobile=" + HttpUtility.UrlPathEncode(phoneNo) + "&dlttempid=" + HttpUtility.UrlPathEncode(SMS_template) + "&message=" + message;
-            HttpWebRequest objRequest = (HttpWebRequest)WebRequest.Create(SMSurl + urlData);
+            string urlData = "?" + "username=" + HttpUtility.UrlPathEncode("ralrinor.in") + "&password=" + HttpUtility.UrlPathEncode(SMS_PASSWORD) +
+            "&source=" + HttpUtility.UrlPathEncode(SMS_SENDER) + "&dmobile=" + HttpUtility.UrlPathEncode(phoneNo) + "&dlttempid=" + HttpUtility.UrlPathEncode(SMS_TEMPLATE) + "&message=" + message;
+            HttpWebRequest objRequest = (HttpWebRequest)WebRequest.Create(SMS_URL + urlData);
             objRequest.Method = "POST";
             objRequest.ContentLength = Encoding.UTF8.GetByteCount(urlData);
             objRequest.ContentType = "application/x-www-form-urlencoded";
