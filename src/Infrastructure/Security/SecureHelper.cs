@@ -30,7 +30,6 @@ namespace TalriNex.Infrastructure.Security
             aes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform encryptor = aes.CreateEncryptor();
-            byte[] encryptedBytes;
 
             using var ms = new MemoryStream();
             using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
@@ -39,8 +38,7 @@ namespace TalriNex.Infrastructure.Security
                 sw.Write(plainText);
             }
 
-            encryptedBytes = ms.ToArray();
-            return Convert.ToBase64String(encryptedBytes);
+            return Convert.ToBase64String(ms.ToArray());
         }
 
         public string Decrypt(string cipherText)
