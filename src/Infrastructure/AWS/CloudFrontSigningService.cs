@@ -83,7 +83,7 @@ namespace TalriNex.Infrastructure.AWS
 
         private static string BuildPolicy(string resourceUrl, DateTime expiration)
         {
-            var expiresEpoch = (long)(expiration - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            var expiresEpoch = (long)(expiration - DateTime.UnixEpoch).TotalSeconds;
             var policyTemplate = $@"{{
                     ""Statement"":[{{
                         ""Resource"":""{resourceUrl}"",
