@@ -89,11 +89,11 @@ namespace TalriNex.Infrastructure.AWS
 
             if (string.IsNullOrWhiteSpace(response.SecretString))
                 throw new InvalidOperationException(
-                    "AWS secret 'rguhssecretkeys' does not contain SecretString.");
+                    $"AWS secret '{AwsSecretId}' does not contain SecretString.");
 
             return JsonSerializer.Deserialize<SecretData>(response.SecretString, JsonOptions)
                 ?? throw new InvalidOperationException(
-                    "AWS secret 'rguhssecretkeys' could not be deserialized.");
+                    $"AWS secret '{AwsSecretId}' could not be deserialized.");
         }
 
         private static SecretData ReadUserSecrets(IConfiguration configuration)
